@@ -11,8 +11,6 @@ using System.Net.Http;
 using System.Threading.Tasks;
 
 using Zenrilin.BaseClients;
-using Zenrilin.Interfaces.Authentication;
-using Zenrilin.Interfaces.Client;
 
 namespace Zenrilin.BaseClients
 {

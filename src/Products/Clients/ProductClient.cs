@@ -107,6 +107,7 @@ namespace Zenrilin.Products.Clients
             // For example, GetProducts(3) sends Page = 3 and Take = 100.
             ZenrilinProductSearchRequest model = new ZenrilinProductSearchRequest() { Facets = null, Page = page, SearchText = null, Take = take };
             HttpResponseMessage responseMessage = await _client.PostAsJsonAsync($"/api/commerce/Products/SearchProducts/", model);
+            result.HttpStatusCode = responseMessage.StatusCode;
             if (responseMessage.IsSuccessStatusCode)
             {
                 ZenrilinSearchResult<ZenrilinProduct> zenrilinResult = await responseMessage.Content
