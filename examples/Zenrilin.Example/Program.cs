@@ -1,11 +1,13 @@
 /*
  * A short run through the library: takes the endpoint URL, client id and client secret from the
  * command line, then adds a store and two products, searches the products, fills a cart, turns it
- * into an order and asks for an unknown order, printing what comes back.
+ * into an order and asks for an unknown order, printing what comes back. It stops with exit code 1
+ * when the store cannot be read back, as with a refused client id or secret.
  */
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
 using System.Threading.Tasks;
 using Zenrilin.Carts.Clients;
 using Zenrilin.Configuration;
@@ -32,6 +34,10 @@ public static class Program
         var added = await stores.AddStoreAsync(new ZenrilinStore { Id = "oslo", Name = "Oslo City", Address = "Storgata 1" });
         var store = await stores.GetStoreAsync("oslo");
         Console.WriteLine($"store: {added.HttpStatusCode}, {store.Value?.Name}, {store.Value?.Address}");
+        if (store.HttpStatusCode != HttpStatusCode.OK)
+        {
+            return 1;
+        }
 
         var products = new ProductClient(config);
         var productsAdded = await products.AddProductsAsync(new List<ZenrilinProduct>
