@@ -3,7 +3,8 @@
  * static fields shared by all callers. GetClient creates the client from the first configuration
  * it is given. Authenticate then builds a new HttpClient on the configured endpoint and posts the
  * credentials. On success it keeps the response body as this instance's token and sets it as the
- * bearer header on the shared connection. Failures come back as responses, not exceptions.
+ * bearer header on the new connection, which is shared only after that. Failures come back as
+ * responses, not exceptions.
  */
 using System;
 using System.Collections.Generic;
@@ -49,9 +50,12 @@ namespace Zenrilin.BaseClients
         /// </summary>
         public static IZenrilinClient GetClient(IZenrilinConfiguration config)
         {
-            if (_zenrilinClient == null)
+            lock (clientLock)
             {
-                _zenrilinClient = new ZenrilinClient { _configuration = config };
+                if (_zenrilinClient == null)
+                {
+                    _zenrilinClient = new ZenrilinClient { _configuration = config };
+                }
             }
             return _zenrilinClient;
         }
@@ -60,10 +64,11 @@ namespace Zenrilin.BaseClients
         {
             lock (clientLock)
             {
-                // Each call replaces the shared HttpClient; the lock and the blocking wait make
-                // concurrent calls run one at a time.
-                _httpClient = new HttpClient { BaseAddress = new Uri(this.ZenrilinConfiguration.ZenrilinEndpointUrl) };
-                var response = this.GetToken(_httpClient).Result;
+                // Each call replaces the shared HttpClient, but only once the new one has asked for
+                // its token; the lock and the blocking wait make concurrent calls run one at a time.
+                var httpClient = new HttpClient { BaseAddress = new Uri(this.ZenrilinConfiguration.ZenrilinEndpointUrl) };
+                var response = this.GetToken(httpClient).Result;
+                _httpClient = httpClient;
                 return response;
             }
         }

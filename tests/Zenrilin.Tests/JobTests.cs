@@ -72,7 +72,7 @@ namespace Zenrilin.Tests
             await orders.AddOrderAsync(new ZenrilinOrder { OrderNumber = "o-2", CustomerId = "order-customer", Phone = "222", ClickAndCollect = true });
             await orders.AddOrdersAsync(new List<ZenrilinOrder>
             {
-                new ZenrilinOrder { OrderNumber = "o-3", CustomerId = "order-customer", Phone = "222", ClickAndCollect = true },
+                new ZenrilinOrder { OrderNumber = "o-3", CustomerId = "order-customer", Phone = "222", Email = "ola+shop@example.com", ClickAndCollect = true },
                 new ZenrilinOrder { OrderNumber = "o-4", CustomerId = "order-customer", Phone = "333" },
             });
             created.Status = "Shipped";
@@ -84,6 +84,8 @@ namespace Zenrilin.Tests
             var filtered = await orders.GetOrdersForCustomerAsync("order-customer", "222", null, null, 2, 1);
             Assert.Equal(2, filtered.TotalHits);
             Assert.Equal("o-3", filtered.Value.Single().OrderNumber);
+            Assert.Equal("o-3", (await orders.GetOrdersForCustomerAsync("order-customer", null, "ola+shop@example.com", null, 1, 10)).Value.Single().OrderNumber);
+            Assert.Equal("o-3", (await orders.GetClickAndCollectOrdersForCustomerAsync("order-customer", null, "ola+shop@example.com", null, 1, 10)).Value.Single().OrderNumber);
             Assert.Equal(new[] { "o-2", "o-3" }, (await orders.GetClickAndCollectOrdersForCustomerAsync("order-customer")).Value.Select(o => o.OrderNumber));
             Assert.Equal("222", (await orders.GetClickAndCollectOrderForCustomerAsync("order-customer", "o-2")).Value.Phone);
             Assert.Equal(HttpStatusCode.OK, (await orders.DeleteOrderAsync(new ZenrilinOrder { OrderNumber = "o-4" })).HttpStatusCode);

@@ -2,9 +2,12 @@
  * Sign-in and the error paths that every job rests on: a token taken on the first call, the
  * re-authenticate-and-retry-once path after a server restart, refused credentials and unknown ids.
  */
+using System;
 using System.Net;
+using System.Net.Sockets;
 using System.Threading.Tasks;
 using Xunit;
+using Zenrilin.BaseClients;
 using Zenrilin.Orders.Clients;
 using Zenrilin.Projects.Clients;
 using Zenrilin.Public.Stores.Models;
@@ -34,6 +37,30 @@ namespace Zenrilin.Tests
 
             Assert.Equal(HttpStatusCode.OK, afterRestart.HttpStatusCode);
             Assert.Empty(afterRestart.Value);
+        }
+
+        [Fact]
+        public async Task SigningInAgainKeepsTheSignedInConnectionUntilTheNewTokenIsSet()
+        {
+            await new StoreClient(_server.Config).GetStoresAsync();
+            var client = (ZenrilinClientBase)ZenrilinClientBase.GetClient(_server.Config);
+            await _server.Stop();
+            var held = new TcpListener(IPAddress.Loopback, new Uri(_server.Url).Port);
+            held.Start();
+            try
+            {
+                var signIn = Task.Run(() => client.Authenticate());
+                using (await held.AcceptSocketAsync())
+                {
+                    Assert.NotNull(client.HttpClientInstance.DefaultRequestHeaders.Authorization);
+                }
+                await signIn;
+            }
+            finally
+            {
+                held.Stop();
+                await _server.Restart();
+            }
         }
 
         [Fact]

@@ -40,11 +40,7 @@ namespace Zenrilin.Tests
         /// </summary>
         public async Task Restart(params string[] settings)
         {
-            if (_app != null)
-            {
-                await _app.StopAsync();
-                await _app.DisposeAsync();
-            }
+            await Stop();
             _app = ZenrilinServer.Create(new[] { "--urls", Url }.Concat(settings).ToArray());
             await _app.StartAsync();
             Config ??= new ZenrilinConfiguration { ZenrilinEndpointUrl = Url, ZenrilinUserName = _app.Configuration["ClientId"], ZenrilinToken = _app.Configuration["ClientSecret"] };
@@ -52,10 +48,19 @@ namespace Zenrilin.Tests
 
         public Task InitializeAsync() => Restart();
 
-        public async Task DisposeAsync()
+        public Task DisposeAsync() => Stop();
+
+        /// <summary>
+        /// Stops the running instance, if any, and frees its port.
+        /// </summary>
+        public async Task Stop()
         {
-            await _app.StopAsync();
-            await _app.DisposeAsync();
+            if (_app != null)
+            {
+                await _app.StopAsync();
+                await _app.DisposeAsync();
+                _app = null;
+            }
         }
     }
 }

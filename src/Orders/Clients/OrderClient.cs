@@ -13,6 +13,7 @@ using Zenrilin.Models;
 using Zenrilin.Orders.Interfaces;
 using Zenrilin.Public.Orders.Models;
 using Zenrilin.Public.Search;
+using System;
 using System.Collections.Generic;
 using System.Net;
 using System.Net.Http;
@@ -116,12 +117,12 @@ namespace Zenrilin.Orders.Clients
             int pageSize)
         {
             var response = new Zenrilin.Models.Response<List<ZenrilinOrder>>();
-            // Arguments are concatenated as given, and the ints become decimal text, so page 2 and
-            // pageSize 50 give "&page=2&pageSize=50". A null string contributes an empty value, as
-            // in "&phone=".
+            // Phone and email are URL-escaped, the other arguments are concatenated as given, and
+            // the ints become decimal text, so page 2 and pageSize 50 give "&page=2&pageSize=50". A
+            // null string contributes an empty value, as in "&phone=".
             var searchResultMessage = await _client.GetAsync("/api/Orders/GetOrdersForCustomer/?customerId=" + customerId +
-                "&phone=" + phone +
-                "&email=" + email +
+                "&phone=" + Uri.EscapeDataString(phone ?? string.Empty) +
+                "&email=" + Uri.EscapeDataString(email ?? string.Empty) +
                 "&storeId=" + storeId +
                 "&page=" + page +
                 "&pageSize=" + pageSize);
@@ -167,8 +168,8 @@ namespace Zenrilin.Orders.Clients
         {
             var response = new Zenrilin.Models.Response<List<ZenrilinOrder>>();
             var searchResultMessage = await _client.GetAsync("/api/ClickAndCollect/GetOrdersForCustomer/?customerId=" + customerId +
-                "&phone=" + phone +
-                "&email=" + email +
+                "&phone=" + Uri.EscapeDataString(phone ?? string.Empty) +
+                "&email=" + Uri.EscapeDataString(email ?? string.Empty) +
                 "&storeId=" + storeId +
                 "&page=" + page +
                 "&pageSize=" + pageSize);
