@@ -1,5 +1,5 @@
 /*
- * Sign-in and the error paths that every job rests on: a token taken on the first call, the
+ * Sign-in and the error paths that every client call rests on: a token taken on the first call, the
  * re-authenticate-and-retry-once path after a server restart, refused credentials and unknown ids.
  */
 using System;

@@ -1,6 +1,6 @@
 /*
- * One test per job, through the library's own clients, created as a user creates them, against the
- * in-memory stand-in server. Each test makes the data it reads, under ids of its own.
+ * One test per client area, through the library's own clients, created as a user creates them,
+ * against the in-memory stand-in server. Each test makes the data it reads, under ids of its own.
  */
 using System;
 using System.Collections.Generic;
@@ -28,11 +28,11 @@ using Zenrilin.Stores.Clients;
 namespace Zenrilin.Tests
 {
     [Collection("stub")]
-    public class JobTests
+    public class ClientTests
     {
         private readonly StubServer _server;
 
-        public JobTests(StubServer server)
+        public ClientTests(StubServer server)
         {
             _server = server;
         }
