@@ -65,8 +65,8 @@ namespace Zenrilin.Carts.Clients
             // Response holds it, and only the status code tells the caller what happened.
             if (httpResponseMessage.IsSuccessStatusCode)
             {
-                // ReadAsAsync is the formatter extension from the Web API client library, which
-                // deserializes the JSON body into the requested type.
+                // ReadAsAsync is the HttpClientExtensions helper, which deserializes the JSON body
+                // into the requested type with Newtonsoft.Json.
                 response.Value = await httpResponseMessage.Content.ReadAsAsync<ZenrilinCart>();
             }
             return response;

@@ -139,8 +139,8 @@ namespace Zenrilin.Customers.Clients
 
             if (result.IsSuccessStatusCode)
             {
-                var customers = await result.Content.ReadAsAsync<ZenrilinPrivateCustomer>();
-                response.Value = customers;
+                var updatedCustomer = await result.Content.ReadAsAsync<ZenrilinPrivateCustomer>();
+                response.Value = updatedCustomer;
             }
 
             return response;

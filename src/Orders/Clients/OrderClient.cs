@@ -100,7 +100,6 @@ namespace Zenrilin.Orders.Clients
 
         public async Task<Zenrilin.Models.Response<List<ZenrilinOrder>>> GetOrdersForCustomerAsync(string customerId)
         {
-            var response = new Zenrilin.Models.Response<List<ZenrilinOrder>>();
             // The matching orders and their total count come back through ReadOrderResult as Value
             // and TotalHits.
             var searchResultMessage = await _client.GetAsync("/api/Orders/GetOrdersForCustomer/?customerId=" + customerId);
@@ -116,7 +115,6 @@ namespace Zenrilin.Orders.Clients
             int page,
             int pageSize)
         {
-            var response = new Zenrilin.Models.Response<List<ZenrilinOrder>>();
             // Phone and email are URL-escaped, the other arguments are concatenated as given, and
             // the ints become decimal text, so page 2 and pageSize 50 give "&page=2&pageSize=50". A
             // null string contributes an empty value, as in "&phone=".
@@ -132,7 +130,6 @@ namespace Zenrilin.Orders.Clients
 
         public async Task<Zenrilin.Models.Response<List<ZenrilinOrder>>> GetClickAndCollectOrdersForCustomerAsync(string customerId)
         {
-            var response = new Zenrilin.Models.Response<List<ZenrilinOrder>>();
             // Same envelope handling as the order list lookup, but against the ClickAndCollect
             // route.
             var searchResultMessage = await _client.GetAsync("/api/ClickAndCollect/GetOrdersForCustomer/?customerId=" + customerId);
@@ -166,7 +163,6 @@ namespace Zenrilin.Orders.Clients
             int page,
             int pageSize)
         {
-            var response = new Zenrilin.Models.Response<List<ZenrilinOrder>>();
             var searchResultMessage = await _client.GetAsync("/api/ClickAndCollect/GetOrdersForCustomer/?customerId=" + customerId +
                 "&phone=" + Uri.EscapeDataString(phone ?? string.Empty) +
                 "&email=" + Uri.EscapeDataString(email ?? string.Empty) +

@@ -89,12 +89,10 @@ namespace Zenrilin.Products.Clients
             var result = new Response<ZenrilinProduct>();
             HttpResponseMessage responseMessage = await _client.GetAsync($"/api/commerce/Products/{productId}");
             result.HttpStatusCode = responseMessage.StatusCode;
-            // On failure Value stays at its default; responseResult is just another reference to
-            // result, so assigning through it fills the returned object.
+            // On failure Value stays at its default.
             if (responseMessage.IsSuccessStatusCode)
             {
-                var responseResult = result;
-                responseResult.Value = await responseMessage.Content.ReadAsAsync<ZenrilinProduct>();
+                result.Value = await responseMessage.Content.ReadAsAsync<ZenrilinProduct>();
             }
 
             return result;
@@ -123,13 +121,11 @@ namespace Zenrilin.Products.Clients
 
         public async Task<Response<List<ZenrilinInventoryItem>>> GetInventoryItem(string id, List<string> warehouseIds)
         {
-            Response<List<ZenrilinInventoryItem>> result = new Response<List<ZenrilinInventoryItem>>();
             // Each warehouse id becomes its own query parameter, so ["w1","w2"] gives
             // ?warehouseIds=w1&warehouseIds=w2. An empty list gives ?warehouseIds=, and a null
             // list makes string.Join throw ArgumentNullException before any request is sent.
             HttpResponseMessage searchResultMessage = await _client.GetAsync($"/api/inventory/{id}?warehouseIds={string.Join("&warehouseIds=", warehouseIds)}");
-            // The helper builds a new Response, so the object created just above is replaced.
-            result = await ReadInventoryResult(searchResultMessage);
+            Response<List<ZenrilinInventoryItem>> result = await ReadInventoryResult(searchResultMessage);
             return result;
         }
 
