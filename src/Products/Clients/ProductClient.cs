@@ -125,8 +125,7 @@ namespace Zenrilin.Products.Clients
             // ?warehouseIds=w1&warehouseIds=w2. An empty list gives ?warehouseIds=, and a null
             // list makes string.Join throw ArgumentNullException before any request is sent.
             HttpResponseMessage searchResultMessage = await _client.GetAsync($"/api/inventory/{id}?warehouseIds={string.Join("&warehouseIds=", warehouseIds)}");
-            Response<List<ZenrilinInventoryItem>> result = await ReadInventoryResult(searchResultMessage);
-            return result;
+            return await ReadInventoryResult(searchResultMessage);
         }
 
         public async Task<Response> AddInventoryItem(ZenrilinInventoryItem inventoryItem)
